@@ -29,12 +29,20 @@ namespace UnityEngine
             foreach (GameObject go in GameObject._all)
             {
                 if (!go.activeInHierarchy) continue;
-                foreach (Component c in go._components)
-                {
-                    if (c is T t && (!(c is Behaviour b) || b.enabled)) return t;
-                }
+                foreach (Component c in go._components) if (c is T t) return t;
             }
             return null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (GameObject go in GameObject._all)
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go._components) if (c is T t) list.Add(t);
+            }
+            return list.ToArray();
         }
 
         public static void Destroy(Object obj)

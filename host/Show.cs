@@ -1,0 +1,50 @@
+// What the host's `show` command prints: the state a player would see on the screen.
+using System;
+using System.Text;
+using UnityEngine;
+
+static class Show
+{
+    static string P(Vector3 v) { return string.Format("({0:F2}, {1:F2})", v.x, v.y); }
+
+    public static void Game()
+    {
+        InGame_Imp game = InGame_Imp._instance;
+        PlayManager play = game._playManager;
+        Stage stage = play._stage;
+        Slicer slicer = play._slicer;
+
+        Console.WriteLine("state " + GUIController._currentState);
+        Console.WriteLine("score " + game._Score_Current);
+        Console.WriteLine("best " + UserData._Score_Best);
+        Console.WriteLine("turn " + InGame_Imp._CurrentTurn);
+
+        string slicerState = slicer._IsOnMove ? "moving" : (slicer._Head != null && slicer._Head.gameObject.activeSelf ? "waiting" : "broken");
+        Console.WriteLine("slicer " + slicerState + " at " + P(slicer._shootStartPoint._transform.position) + ", balls " + slicer._ball_List.Count);
+        Console.WriteLine("guide line " + (slicer._guideLine._transform_LineHolder_1.gameObject.activeSelf ? "shown" : "hidden")
+            + ", guide triangle " + (stage._triangle_SliceGuide.gameObject.activeSelf ? "shown" : "hidden"));
+        Console.WriteLine("corners right " + P(stage._PointPosition_Right) + " top " + P(stage._PointPosition_Top)
+            + " left " + P(stage._PointPosition_Left) + " bottom " + P(stage._PointPosition_Bottom));
+
+        StringBuilder enemies = new StringBuilder("enemies " + play._enemyGenerator._enemy_List.Count);
+        foreach (Enemy enemy in play._enemyGenerator._enemy_List) enemies.Append(" " + P(enemy._transform.position));
+        Console.WriteLine(enemies.ToString());
+
+        PopUp popUp = PopUpController._CurrentPopUp;
+        Console.WriteLine("popup " + (popUp == null ? "none" : popUp.name));
+        Console.WriteLine("banner " + (AdController._BannerView._IsShown ? "shown" : "hidden"));
+    }
+
+    public static void Prototype()
+    {
+        SS_Main main = UnityEngine.Object.FindObjectOfType<SS_Main>();
+        SS_Stage stage = main._stage;
+        SS_Slicer slicer = main._slicer;
+
+        Console.WriteLine("corners right " + P(stage._PointPosition_Right) + " top " + P(stage._PointPosition_Top)
+            + " left " + P(stage._PointPosition_Left) + " bottom " + P(stage._PointPosition_Bottom));
+        Console.WriteLine("slicer " + (slicer._IsOnMove ? "moving" : "waiting") + " at " + P(slicer._shootStartPoint._transform.position)
+            + ", head " + P(slicer._Head._transform.position) + ", speed " + slicer._speedRatio.ToString("F2"));
+        Console.WriteLine("timeScale " + Time.timeScale.ToString("F2"));
+    }
+}

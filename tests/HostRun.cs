@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the host as a child process with typed commands, as a player starts the game: the game's
+/// statics live as long as the process, so each start is a process of its own.
+/// </summary>
+static class HostRun
+{
+    public const string SaveFolder = "/data/data/com.Calritia.InfiniteSlice/files";
+
+    static string HostDll
+    {
+        get
+        {
+            string dir = AppContext.BaseDirectory.TrimEnd('/');
+            string config = Path.GetFileName(Path.GetDirectoryName(dir));
+            string root = Path.GetFullPath(Path.Combine(dir, "..", "..", "..", ".."));
+            return Path.Combine(root, "host", "bin", config, "net10.0", "Host.dll");
+        }
+    }
+
+    public static void ClearSave()
+    {
+        if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
+    }
+
+    public static string Run(string commands, string arguments = "", Dictionary<string, string> environment = null)
+    {
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + HostDll + "\" " + arguments)
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            UseShellExecute = false,
+        };
+        info.Environment["RANDOM_SEED"] = "2";
+        if (environment != null) foreach (KeyValuePair<string, string> pair in environment) info.Environment[pair.Key] = pair.Value;
+        using (Process process = Process.Start(info))
+        {
+            process.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
+            process.StandardInput.Close();
+            string output = process.StandardOutput.ReadToEnd();
+            Assert.True(process.WaitForExit(120000), "the host did not end");
+            Assert.DoesNotContain("[Exception]", output);
+            return output;
+        }
+    }
+
+    /// <summary>The value after a label in the last `show`, such as "state" or "score".</summary>
+    public static string Last(string output, string label)
+    {
+        string found = null;
+        foreach (string line in output.Split('\n'))
+        {
+            if (line.StartsWith(label + " ")) found = line.Substring(label.Length + 1).Trim();
+        }
+        return found;
+    }
+}
