@@ -71,7 +71,11 @@ static class Program
                 Frames(int.Parse(w[1]));
                 break;
             case "drag":
-                Drag(new Vector3(F(w[1]), F(w[2]), 0), new Vector3(F(w[3]), F(w[4]), 0));
+                Drag(new Vector3(F(w[1]), F(w[2]), 0), new Vector3(F(w[3]), F(w[4]), 0), w.Length > 5 && w[5] == "hold");
+                break;
+            case "release":
+                Input.SetMouse(false, Input.mousePosition);
+                Frames(1);
                 break;
             case "tap":
                 Input.SetMouse(true, new Vector3(F(w[1]), F(w[2]), 0));
@@ -107,8 +111,8 @@ static class Program
         for (int i = 0; i < count; i++) PlayerLoop.Frame();
     }
 
-    /// <summary>Press, move over five frames, release.</summary>
-    static void Drag(Vector3 from, Vector3 to)
+    /// <summary>Press, move over five frames, release unless the finger is held.</summary>
+    static void Drag(Vector3 from, Vector3 to, bool hold)
     {
         Input.SetMouse(true, from);
         Frames(1);
@@ -117,6 +121,7 @@ static class Program
             Input.SetMouse(true, Vector3.Lerp(from, to, i / 5f));
             Frames(1);
         }
+        if (hold) return;
         Input.SetMouse(false, to);
         Frames(1);
     }

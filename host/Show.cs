@@ -21,14 +21,18 @@ static class Show
 
         string slicerState = slicer._IsOnMove ? "moving" : (slicer._Head != null && slicer._Head.gameObject.activeSelf ? "waiting" : "broken");
         Console.WriteLine("slicer " + slicerState + " at " + P(slicer._shootStartPoint._transform.position) + ", balls " + slicer._ball_List.Count);
-        Console.WriteLine("guide line " + (slicer._guideLine._transform_LineHolder_1.gameObject.activeSelf ? "shown" : "hidden")
+        Console.WriteLine("guide line " + (slicer._guideLine._transform_LineHolder_1.gameObject.activeSelf ? "shown to " + P(slicer._guideLine._transform_TargetHolder.position) : "hidden")
             + ", guide triangle " + (stage._triangle_SliceGuide.gameObject.activeSelf ? "shown" : "hidden"));
         Console.WriteLine("corners right " + P(stage._PointPosition_Right) + " top " + P(stage._PointPosition_Top)
             + " left " + P(stage._PointPosition_Left) + " bottom " + P(stage._PointPosition_Bottom));
 
         StringBuilder enemies = new StringBuilder("enemies " + play._enemyGenerator._enemy_List.Count);
         foreach (Enemy enemy in play._enemyGenerator._enemy_List) enemies.Append(" " + P(enemy._transform.position));
+        enemies.Append(", appearing or going " + play._enemyGenerator._enemy_OnDirect_List.Count);
         Console.WriteLine(enemies.ToString());
+
+        Console.WriteLine("pieces " + UnityEngine.Object.FindObjectsOfType<BreakEffect>().Length
+            + ", camera grey " + game._cameras._GrayScale.ToString("F2") + " at " + P(game._camInstance._mainCamera.transform.position));
 
         PopUp popUp = PopUpController._CurrentPopUp;
         Console.WriteLine("popup " + (popUp == null ? "none" : popUp.name));

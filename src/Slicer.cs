@@ -281,6 +281,9 @@ public class Slicer : MonoBehaviour
 
         // put ball to start position
         _Head._transform.position = _shootStartPoint._transform.position;
+
+        // The pieces fade out over a second and go back to the pool.
+        _thread_Break = Thread_Break();
     }
 
     private IEnumerator Thread_Break()

@@ -31,5 +31,9 @@ public class StartTests
         Assert.True(int.Parse(HostRun.Last(output, "score")) >= 1);
         Assert.Equal("2", HostRun.Last(output, "turn"));
         Assert.NotEqual("right (5.00, 0.00) top (0.00, 5.00) left (-5.00, 0.00) bottom (0.00, -5.00)", HostRun.Last(output, "corners"));
+        Assert.Contains("[Sound] Success", output);
+        // The view is restored, and the second turn has two red balls.
+        Assert.EndsWith("at (0.00, 0.00)", HostRun.Last(output, "pieces"));
+        Assert.StartsWith("2 ", HostRun.Last(output, "enemies"));
     }
 }
