@@ -29,6 +29,8 @@ static class Program
         Application.dataPath = AppContext.BaseDirectory;
         string seed = Environment.GetEnvironmentVariable("RANDOM_SEED");
         if (seed != null) UnityEngine.Random.InitState(int.Parse(seed));
+        string failingSignIns = Environment.GetEnvironmentVariable("PLAYGAMES_FAILING_SIGNINS");
+        if (failingSignIns != null) GooglePlayGames.PlayGamesPlatform.FailingSignIns = int.Parse(failingSignIns);
         string data = Environment.GetEnvironmentVariable("PARSE_DATA_FILE");
         Parse.ParseClient.DataFile = data ?? Path.Combine(AppContext.BaseDirectory, "sample-data.json");
 
@@ -41,7 +43,6 @@ static class Program
         if (_prototype) Scene.BuildPrototype();
         else Scene.BuildGame();
         PlayerLoop.Load();
-        PlayerLoop.Frame();
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -88,7 +89,7 @@ static class Program
                 Frames(1);
                 break;
             case "click":
-                Click(w[1]);
+                Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 0);
                 break;
             case "pause":
                 PlayerLoop.ApplicationPause(true);
@@ -126,12 +127,15 @@ static class Program
         Frames(1);
     }
 
-    /// <summary>The UIButton of the active object with that name, if its collider takes touches.</summary>
-    static void Click(string name)
+    /// <summary>
+    /// The UIButton of the active object with that name (the index-th of them, in the order they
+    /// were made), if its collider takes touches.
+    /// </summary>
+    static void Click(string name, int index)
     {
         foreach (UIButton button in UnityEngine.Object.FindObjectsOfType<UIButton>())
         {
-            if (button.name != name) continue;
+            if (button.name != name || index-- > 0) continue;
             Collider collider = button.GetComponent<Collider>();
             if (collider != null && !collider.enabled)
             {

@@ -34,9 +34,44 @@ static class Show
         Console.WriteLine("pieces " + UnityEngine.Object.FindObjectsOfType<BreakEffect>().Length
             + ", camera grey " + game._cameras._GrayScale.ToString("F2") + " at " + P(game._camInstance._mainCamera.transform.position));
 
+        StringBuilder buttons = new StringBuilder("buttons");
+        foreach (UIButton button in UnityEngine.Object.FindObjectsOfType<UIButton>())
+        {
+            if (button.transform.parent.GetComponent<GUIController>() != null) buttons.Append(" " + button.name);
+        }
+        Console.WriteLine(buttons.ToString());
+
         PopUp popUp = PopUpController._CurrentPopUp;
-        Console.WriteLine("popup " + (popUp == null ? "none" : popUp.name));
+        PopUpController_Imp popUps = UnityEngine.Object.FindObjectOfType<PopUpController_Imp>();
+        Console.WriteLine("popup " + (popUp == null ? "none" : popUp.name + ", cover " + popUps._texture_Cover.color.a.ToString("F2")));
+        if (popUp is PopUp_Catalogue) Catalogue((PopUp_Catalogue)popUp);
         Console.WriteLine("banner " + (AdController._BannerView._IsShown ? "shown" : "hidden"));
+        Console.WriteLine("interstitial " + (UnityEngine.Object.FindObjectOfType<DebugInterstitial>() != null ? "shown" : "hidden"));
+        GUI_Giftiz giftiz = UnityEngine.Object.FindObjectOfType<GUI_Giftiz>();
+        Console.WriteLine("giftiz " + (giftiz != null && giftiz._button.gameObject.activeInHierarchy ? giftiz._texture_Button.spriteName : "hidden"));
+    }
+
+    static string Slot(Slot_Catalogue slot)
+    {
+        string state = slot._label_State.gameObject.activeSelf ? slot._label_State.text : "installed";
+        return slot._label_Title.text + " [" + state + "]";
+    }
+
+    static void Catalogue(PopUp_Catalogue catalogue)
+    {
+        if (catalogue._transform_Loading.gameObject.activeSelf)
+        {
+            Console.WriteLine("catalogue loading, spinner at " + catalogue._transform_Loading.localEulerAngles.z.ToString("F0"));
+            return;
+        }
+        StringBuilder line = new StringBuilder("catalogue");
+        if (catalogue._slot_MostRecent.gameObject.activeSelf) line.Append(" recent " + Slot(catalogue._slot_MostRecent) + ";");
+        foreach (Slot_Catalogue slot in catalogue._slot_List)
+        {
+            if (slot.gameObject.activeSelf) line.Append(" " + Slot(slot));
+        }
+        Console.WriteLine(line.ToString());
+        Console.WriteLine("new arrival " + (AppCatalogue._IsNewArrival ? "yes" : "no"));
     }
 
     public static void Prototype()

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Opens one popup at a time over a dim cover and pauses the game while it is open. Closing it
-/// resumes the game and refreshes the GUI of the current state.
+/// Opens one popup at a time over a dim cover and pauses the game while it is open, with the banner
+/// hidden. Closing it resumes the game and refreshes the GUI of the current state, which shows the
+/// banner again.
 /// </summary>
 public abstract class PopUpController : MonoBehaviour
 {
@@ -83,6 +84,7 @@ public abstract class PopUpController : MonoBehaviour
 	{
 		_currentPopUp = popUp ;
 		Time.timeScale = 0f ;
+		AdController.Hide_BannerView() ;
 
 		_instance._texture_Cover.gameObject.SetActive( true ) ;
 		SetCoverAlpha( 0f ) ;

@@ -1,5 +1,5 @@
 // Stand-in for Google Play Games, the sign-in and leaderboard service: sign-in succeeds (a test
-// may make it fail), the best score is kept per leaderboard and achievements by id; the
+// may make the next ones fail), the best score is kept per leaderboard and achievements by id; the
 // leaderboard and achievement screens print what they hold.
 using System;
 using System.Collections.Generic;
@@ -26,7 +26,8 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = PlayGamesPlatform.SignInSucceeds;
+            authenticated = PlayGamesPlatform.FailingSignIns <= 0;
+            PlayGamesPlatform.FailingSignIns--;
             Console.WriteLine("[PlayGames] sign-in " + (authenticated ? "succeeded" : "failed"));
             if (callback != null) callback(authenticated);
         }
@@ -35,7 +36,8 @@ namespace GooglePlayGames
     public class PlayGamesPlatform : ISocialPlatform
     {
         public static bool DebugLogEnabled;
-        public static bool SignInSucceeds = true;
+        /// <summary>How many of the next sign-ins fail.</summary>
+        public static int FailingSignIns;
         public static PlayGamesPlatform Instance { get; private set; }
 
         readonly PlayGamesLocalUser _user = new PlayGamesLocalUser();
