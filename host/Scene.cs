@@ -39,14 +39,19 @@ static class Scene
     static UISprite Sprite(string name, Transform parent) { return Make<UISprite>(name, parent); }
     static UILabel Label(string name, Transform parent) { return Make<UILabel>(name, parent); }
 
-    static Wall Wall(string name, Transform parent)
+    /// <summary>Top right, top left, bottom right, bottom left: each with a box collider child.</summary>
+    static Wall[] Walls(Transform stage)
     {
-        Wall wall = Make<Wall>(name, parent);
-        wall._transform = wall.transform;
-        GameObject collider = Make("Collider", wall.transform);
-        collider.AddComponent<BoxCollider>();
-        wall._transform_Collider = collider.transform;
-        return wall;
+        string[] names = { "Wall_TopRight", "Wall_TopLeft", "Wall_BottomRight", "Wall_BottomLeft" };
+        Wall[] walls = new Wall[4];
+        for (int i = 0; i < 4; i++)
+        {
+            walls[i] = Make<Wall>(names[i], stage);
+            walls[i]._transform = walls[i].transform;
+            walls[i]._transform_Collider = Make("Collider", walls[i].transform).transform;
+            walls[i]._transform_Collider.gameObject.AddComponent<BoxCollider>();
+        }
+        return walls;
     }
 
     static MaterialHolder Materials()
@@ -188,10 +193,11 @@ static class Scene
 
         Stage stage = Make<Stage>("Stage", play.transform);
         stage._transform = stage.transform;
-        stage._wall_TopRight = Wall("Wall_TopRight", stage.transform);
-        stage._wall_TopLeft = Wall("Wall_TopLeft", stage.transform);
-        stage._wall_BottomRight = Wall("Wall_BottomRight", stage.transform);
-        stage._wall_BottomLeft = Wall("Wall_BottomLeft", stage.transform);
+        Wall[] walls = Walls(stage.transform);
+        stage._wall_TopRight = walls[0];
+        stage._wall_TopLeft = walls[1];
+        stage._wall_BottomRight = walls[2];
+        stage._wall_BottomLeft = walls[3];
         play._stage = stage;
 
         EnemyGenerator enemies = Make<EnemyGenerator>("EnemyGenerator", play.transform);
@@ -399,10 +405,11 @@ static class Scene
 
         SS_Stage stage = Make<SS_Stage>("SS_Stage", main.transform);
         stage._transform = stage.transform;
-        stage._wall_TopRight = Wall("Wall_TopRight", stage.transform);
-        stage._wall_TopLeft = Wall("Wall_TopLeft", stage.transform);
-        stage._wall_BottomRight = Wall("Wall_BottomRight", stage.transform);
-        stage._wall_BottomLeft = Wall("Wall_BottomLeft", stage.transform);
+        Wall[] walls = Walls(stage.transform);
+        stage._wall_TopRight = walls[0];
+        stage._wall_TopLeft = walls[1];
+        stage._wall_BottomRight = walls[2];
+        stage._wall_BottomLeft = walls[3];
         main._stage = stage;
 
         SS_Slicer slicer = Make<SS_Slicer>("SS_Slicer", main.transform);

@@ -81,7 +81,7 @@ public abstract class GUIController : MonoBehaviour
 		_instance._howToPlay.gameObject.SetActive( onTop || onGameOver ) ;
 		_instance._leaderboard.gameObject.SetActive( onTop || onGameOver ) ;
 		_instance._achievement.gameObject.SetActive( onTop || onGameOver ) ;
-		_instance._pause.gameObject.SetActive( state == State.INGAME ) ;
+		_instance._pause.gameObject.SetActive( onPlay ) ;
 		_instance._button_Catalogue.gameObject.SetActive( onTop || onGameOver ) ;
 		_instance._button_Share.gameObject.SetActive( onGameOver ) ;
 

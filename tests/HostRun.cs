@@ -13,6 +13,8 @@ using Xunit;
 static class HostRun
 {
     public const string SaveFolder = "/data/data/com.Calritia.InfiniteSlice/files";
+    public const string CloseHowToPlay = "click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next";
+    public const string StartGame = "tap 540 960; frames 40";
 
     static string HostDll
     {
@@ -28,6 +30,21 @@ static class HostRun
     public static void ClearSave()
     {
         if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
+    }
+
+    /// <summary>A fresh install whose tutorial has been seen.</summary>
+    public static void FreshPlayer()
+    {
+        ClearSave();
+        Run(CloseHowToPlay);
+    }
+
+    /// <summary>The game with the random numbers fixed, so the red balls start in the same places.</summary>
+    public static string Play(string commands, string seed, Dictionary<string, string> environment = null)
+    {
+        environment = environment ?? new Dictionary<string, string>();
+        environment["RANDOM_SEED"] = seed;
+        return Run(commands, "", environment);
     }
 
     public static string Run(string commands, string arguments = "", Dictionary<string, string> environment = null)

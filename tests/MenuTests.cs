@@ -9,30 +9,15 @@ using Xunit;
 /// </summary>
 public class MenuTests
 {
-    const string CloseHowToPlay = "click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next";
-    const string StartGame = "tap 540 960; frames 40";
     // With seed 11 the first shot slices and the second touches a red ball: game over with 1.
-    const string OneSliceThenGameOver = StartGame + "; drag 540 700 900 1300; frames 300; drag 540 960 100 900; frames 200";
-
-    static string Run(string commands, string seed = "11", Dictionary<string, string> environment = null)
-    {
-        environment = environment ?? new Dictionary<string, string>();
-        environment["RANDOM_SEED"] = seed;
-        return HostRun.Run(commands, "", environment);
-    }
-
-    static void FreshPlayer()
-    {
-        HostRun.ClearSave();
-        HostRun.Run(CloseHowToPlay);
-    }
+    const string OneSliceThenGameOver = HostRun.StartGame + "; drag 540 700 900 1300; frames 300; drag 540 960 100 900; frames 200";
 
     [Fact]
     public void Pause_stops_the_game_until_resume()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string output = Run(StartGame + "; show; click Button_Pause; frames 30; show; drag 540 700 900 1300; frames 60; show; click Pause_Resume; frames 12; show", "2");
+        string output = HostRun.Play(HostRun.StartGame + "; show; click Button_Pause; frames 30; show; drag 540 700 900 1300; frames 60; show; click Pause_Resume; frames 12; show", "2");
         MatchCollection enemies = Regex.Matches(output, @"enemies 1 \(.*\)");
 
         Assert.Equal("INGAME", HostRun.Last(output, "state"));
@@ -48,9 +33,9 @@ public class MenuTests
     [Fact]
     public void How_to_play_fades_in_and_turns_its_pages()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string output = Run("frames 2; click Button_HowToPlay; click HowToPlay_Next; frames 3; show; frames 20; show; " + CloseHowToPlay + "; show");
+        string output = HostRun.Play("frames 2; click Button_HowToPlay; click HowToPlay_Next; frames 3; show; frames 20; show; " + HostRun.CloseHowToPlay + "; show", "11");
 
         Assert.Contains("? HowToPlay_Next takes no touch now", output);
         Assert.Matches(@"popup PopUp_HowToPlay, cover 0\.[1-9]", output);
@@ -63,13 +48,13 @@ public class MenuTests
     [Fact]
     public void Leaderboard_signs_in_when_needed_and_holds_the_best_score()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string posted = Run(OneSliceThenGameOver + "; show; click Button_Leaderboard");
+        string posted = HostRun.Play(OneSliceThenGameOver + "; show; click Button_Leaderboard", "11");
         Assert.DoesNotContain("Button_Achievement", HostRun.Last(posted, "buttons"));
         Assert.Contains("[PlayGames]   YOUR_LEADERBOARD_ID best 1", posted);
 
-        string signedOut = Run("frames 2; click Button_Leaderboard", "11", new Dictionary<string, string> { { "PLAYGAMES_FAILING_SIGNINS", "1" } });
+        string signedOut = HostRun.Play("frames 2; click Button_Leaderboard", "11", new Dictionary<string, string> { { "PLAYGAMES_FAILING_SIGNINS", "1" } });
         Assert.Contains("[PlayGames] sign-in failed", signedOut);
         Assert.Matches(@"> click Button_Leaderboard\n\[PlayGames\] sign-in succeeded\n\[PlayGames\] leaderboard:", signedOut);
     }
@@ -77,9 +62,9 @@ public class MenuTests
     [Fact]
     public void Share_sends_the_score_through_the_android_share_intent()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string output = Run(OneSliceThenGameOver + "; click Button_Share");
+        string output = HostRun.Play(OneSliceThenGameOver + "; click Button_Share", "11");
 
         Assert.Contains("[Android] startActivity action=android.intent.action.SEND extra android.intent.extra.TEXT=I got 1 score on INFINITE SLICE. Let's play with me! type=text/plain", output);
     }
@@ -87,13 +72,12 @@ public class MenuTests
     [Fact]
     public void Catalogue_lists_the_apps_and_opens_them()
     {
-        HostRun.ClearSave();
-        HostRun.Run(CloseHowToPlay);
+        HostRun.FreshPlayer();
         Directory.CreateDirectory("/data/data/com.Calritia.SnailRun");
         try
         {
-            string output = Run("click Button_Catalogue; frames 1; show; frames 2; show; frames 20; show; click Catalogue_Recent; show; "
-                + "click Slot_MostRecent; click Slot(Clone) 1; click Catalogue_Close; show");
+            string output = HostRun.Play("click Button_Catalogue; frames 1; show; frames 2; show; frames 20; show; click Catalogue_Recent; show; "
+                + "click Slot_MostRecent; click Slot(Clone) 1; click Catalogue_Close; show", "11");
 
             Assert.Contains("catalogue recent Color Tap [NEW]; Snail Run [installed] Infinite Slice [installed]", output);
             Assert.Contains("catalogue recent Color Tap [NEW]; Infinite Slice [installed] Snail Run [installed]", output);
@@ -102,7 +86,7 @@ public class MenuTests
             Assert.Contains("[Android] startActivity package=com.Calritia.SnailRun action=android.intent.action.MAIN", output);
             Assert.Equal("none", HostRun.Last(output, "popup"));
 
-            string next = Run("click Button_Catalogue; frames 30; show");
+            string next = HostRun.Play("click Button_Catalogue; frames 30; show", "11");
             Assert.Equal("no", HostRun.Last(next, "new arrival"));
         }
         finally
@@ -114,9 +98,9 @@ public class MenuTests
     [Fact]
     public void Catalogue_keeps_loading_without_the_backend()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string output = Run("click Button_Catalogue; frames 100; show; frames 50; show; click Catalogue_Close; show", "11",
+        string output = HostRun.Play("click Button_Catalogue; frames 100; show; frames 50; show; click Catalogue_Close; show", "11",
             new Dictionary<string, string> { { "PARSE_DATA_FILE", "/nonexistent/data.json" } });
 
         MatchCollection spinner = Regex.Matches(output, @"catalogue loading, spinner at (\d+)");
@@ -142,11 +126,11 @@ public class MenuTests
     [Fact]
     public void Giftiz_badge_mission_and_app_pause()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
         SaveRunAt19();
 
         // The first slice reaches 20; the second shot touches a red ball.
-        string output = Run("frames 40; drag 540 700 900 1300; frames 300; drag 540 960 100 900; frames 300; show; "
+        string output = HostRun.Play("frames 40; drag 540 700 900 1300; frames 300; drag 540 960 100 900; frames 300; show; "
             + "click Button_Giftiz; pause; resume; frames 2; show", "12");
 
         Assert.Single(Regex.Matches(output, @"\[Giftiz\] missionComplete"));
@@ -160,9 +144,9 @@ public class MenuTests
     [Fact]
     public void Banner_and_interstitial()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string output = Run("frames 2; show; " + OneSliceThenGameOver + "; show; click Interstitial_Close; show");
+        string output = HostRun.Play("frames 2; show; " + OneSliceThenGameOver + "; show; click Interstitial_Close; show", "11");
 
         Assert.Matches(@"state TOP\n(.*\n)*banner shown\ninterstitial hidden", output);
         Assert.Matches(@"state GAMEOVER\n(.*\n)*banner shown\ninterstitial shown", output);

@@ -10,20 +10,6 @@ using Xunit;
 /// </summary>
 public class PlayTests
 {
-    const string CloseHowToPlay = "click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next";
-    const string StartGame = "tap 540 960; frames 40";
-
-    static string Run(string commands, string seed)
-    {
-        return HostRun.Run(commands, "", new Dictionary<string, string> { { "RANDOM_SEED", seed } });
-    }
-
-    /// <summary>A fresh install whose tutorial has been seen.</summary>
-    static void FreshPlayer()
-    {
-        HostRun.ClearSave();
-        HostRun.Run(CloseHowToPlay);
-    }
 
     static List<float[]> Enemies(string line)
     {
@@ -38,14 +24,14 @@ public class PlayTests
     [Fact]
     public void Aiming_shows_the_guide_only_for_a_drag_inside_the_play_band()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string outside = Run(StartGame + "; drag 540 100 900 1300; frames 100; show", "2");
+        string outside = HostRun.Play(HostRun.StartGame + "; drag 540 100 900 1300; frames 100; show", "2");
         Assert.Equal("hidden, guide triangle hidden", HostRun.Last(outside, "guide line"));
         Assert.StartsWith("waiting", HostRun.Last(outside, "slicer"));
         Assert.Equal("0", HostRun.Last(outside, "score"));
 
-        string held = Run(StartGame + "; drag 540 700 900 1300 hold; frames 10; show", "2");
+        string held = HostRun.Play(HostRun.StartGame + "; drag 540 700 900 1300 hold; frames 10; show", "2");
         Assert.Equal("shown to (3.02, 1.98), guide triangle shown", HostRun.Last(held, "guide line"));
         Assert.StartsWith("waiting", HostRun.Last(held, "slicer"));
     }
@@ -53,9 +39,9 @@ public class PlayTests
     [Fact]
     public void Red_balls_taken_in_the_cut_pay_for_special_slices()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string output = Run(StartGame + "; drag 540 700 900 1300; frames 300; show", "5");
+        string output = HostRun.Play(HostRun.StartGame + "; drag 540 700 900 1300; frames 300; show", "5");
 
         // One slice, one red ball absorbed, and the special slice that it paid for.
         Assert.Equal("3", HostRun.Last(output, "score"));
@@ -66,9 +52,9 @@ public class PlayTests
     [Fact]
     public void Red_balls_move_at_their_speed_and_stay_inside_the_field()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string output = Run(StartGame + "; show; frames 12; show; frames 600; show; frames 600; show", "2");
+        string output = HostRun.Play(HostRun.StartGame + "; show; frames 12; show; frames 600; show; frames 600; show", "2");
         List<string> lines = new List<string>();
         foreach (string line in output.Split('\n')) if (line.StartsWith("enemies 1 ")) lines.Add(line);
         Assert.Equal(4, lines.Count);
@@ -88,9 +74,9 @@ public class PlayTests
     [Fact]
     public void Touching_a_red_ball_ends_the_run_and_a_tap_starts_the_next()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string output = Run(StartGame + "; drag 540 700 300 1300; frames 95; show; frames 100; show; tap 500 500; frames 30; show", "3");
+        string output = HostRun.Play(HostRun.StartGame + "; drag 540 700 300 1300; frames 95; show; frames 100; show; tap 500 500; frames 30; show", "3");
 
         Assert.Contains("[Sound] GameOver", output);
         Assert.Matches(@"pieces [1-9]\d*, camera grey 0\.[1-9]", output);
@@ -107,13 +93,13 @@ public class PlayTests
     [Fact]
     public void The_best_score_and_the_tutorial_flag_are_kept_across_starts()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string run = Run(StartGame + "; drag 540 700 900 1300; frames 300; drag 540 960 100 900; frames 200; show", "11");
+        string run = HostRun.Play(HostRun.StartGame + "; drag 540 700 900 1300; frames 300; drag 540 960 100 900; frames 200; show", "11");
         Assert.Equal("GAMEOVER", HostRun.Last(run, "state"));
         Assert.Equal("1", HostRun.Last(run, "best"));
 
-        string next = Run("frames 5; show", "11");
+        string next = HostRun.Play("frames 5; show", "11");
         Assert.Equal("TOP", HostRun.Last(next, "state"));
         Assert.Equal("1", HostRun.Last(next, "best"));
     }
@@ -121,12 +107,12 @@ public class PlayTests
     [Fact]
     public void A_run_left_after_a_shot_continues_and_fires_the_pending_shot()
     {
-        FreshPlayer();
+        HostRun.FreshPlayer();
 
-        string left = Run(StartGame + "; drag 540 700 900 1300; frames 300; drag 540 960 100 900; show", "2");
+        string left = HostRun.Play(HostRun.StartGame + "; drag 540 700 900 1300; frames 300; drag 540 960 100 900; show", "2");
         Assert.StartsWith("moving", HostRun.Last(left, "slicer"));
 
-        string continued = Run("show; frames 300; show", "2");
+        string continued = HostRun.Play("show; frames 300; show", "2");
         string[] lines = continued.Split('\n');
         Assert.Contains("state INGAME", continued);
         Assert.Equal(HostRun.Last(left, "corners"), Array.Find(lines, l => l.StartsWith("corners ")).Substring(8));

@@ -2,14 +2,12 @@ using Xunit;
 
 public class StartTests
 {
-    const string CloseHowToPlay = "click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next";
-
     [Fact]
     public void First_launch_opens_the_tutorial_and_a_later_launch_the_title()
     {
         HostRun.ClearSave();
 
-        string first = HostRun.Run("frames 30; show; " + CloseHowToPlay + "; frames 5; show");
+        string first = HostRun.Run("frames 30; show; " + HostRun.CloseHowToPlay + "; frames 5; show");
         Assert.Contains("state TUTORIAL", first);
         Assert.Contains("popup PopUp_HowToPlay", first);
         Assert.Equal("none", HostRun.Last(first, "popup"));
@@ -22,8 +20,7 @@ public class StartTests
     [Fact]
     public void A_drag_to_the_upper_right_slices_the_field()
     {
-        HostRun.ClearSave();
-        HostRun.Run(CloseHowToPlay);
+        HostRun.FreshPlayer();
 
         string output = HostRun.Run("frames 10; tap 540 960; frames 40; drag 540 700 900 1300; frames 300; show");
 
