@@ -63,7 +63,6 @@ public class UITweener : MonoBehaviour
 public class UIPanel : MonoBehaviour
 {
     public Vector2 clipOffset;
-    public float alpha = 1f;
 }
 
 public class UIScrollView : MonoBehaviour

@@ -20,8 +20,6 @@ namespace UnityEngine
 
     public class Object
     {
-        [NonSerialized] internal bool _destroyed;
-
         public virtual string name { get; set; }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -43,12 +41,6 @@ namespace UnityEngine
                 foreach (Component c in go._components) if (c is T t) list.Add(t);
             }
             return list.ToArray();
-        }
-
-        public static void Destroy(Object obj)
-        {
-            if (obj is GameObject go) go.DestroyTree();
-            else if (obj is Component c && c.gameObject != null) c.gameObject._components.Remove(c);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -119,12 +111,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in _components) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class
         {
             List<T> list = new List<T>();
@@ -137,14 +123,6 @@ namespace UnityEngine
             if (!includeInactive && !go.activeInHierarchy) return;
             foreach (Component c in go._components) if (c is T t) list.Add(t);
             foreach (Transform child in go.transform._children) Collect(child.gameObject, list, includeInactive);
-        }
-
-        internal void DestroyTree()
-        {
-            foreach (Transform child in new List<Transform>(transform._children)) child.gameObject.DestroyTree();
-            transform.parent = null;
-            _destroyed = true;
-            _all.Remove(this);
         }
     }
 
@@ -160,7 +138,6 @@ namespace UnityEngine
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
         public T GetComponent<T>() where T : class { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class
         {
             return _gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -198,8 +175,6 @@ namespace UnityEngine
         }
 
         public void StopAllCoroutines() { _coroutines.Clear(); }
-
-        public void StopCoroutine(IEnumerator routine) { _coroutines.Remove(routine); }
     }
 
     public class Coroutine { }
@@ -234,9 +209,6 @@ namespace UnityEngine
 
         static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
-        public void SetParent(Transform p) { parent = p; }
-        public int childCount { get { return _children.Count; } }
-        public Transform GetChild(int index) { return _children[index]; }
         public IEnumerator GetEnumerator() { return new List<Transform>(_children).GetEnumerator(); }
 
         internal N.Matrix4x4 LocalMatrix
@@ -300,9 +272,6 @@ namespace UnityEngine
         {
             get { return _parent == null ? _localScale : Vector3.Scale(_localScale, _parent.lossyScale); }
         }
-
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
     }
 
     /// <summary>

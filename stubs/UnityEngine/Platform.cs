@@ -18,14 +18,6 @@ namespace UnityEngine
         /// <summary>Scaled frame time; inside FixedUpdate it is the fixed step, as in Unity.</summary>
         public static float deltaTime { get { return _inFixedStep ? fixedDeltaTime : frameDuration * timeScale; } }
         public static float unscaledDeltaTime { get { return frameDuration; } }
-        public static float time { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-
-        internal static void BeginFrame()
-        {
-            time += frameDuration * timeScale;
-            realtimeSinceStartup += frameDuration;
-        }
     }
 
     public enum KeyCode
@@ -87,7 +79,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine("[Log] " + message); }
         public static void LogWarning(object message) { Console.WriteLine("[Warning] " + message); }
-        public static void LogError(object message) { Console.WriteLine("[Error] " + message); }
         public static void LogException(Exception e) { Console.WriteLine("[Exception] " + e); }
     }
 

@@ -45,7 +45,6 @@ namespace UnityEngine
         public static void Frame()
         {
             frameCount++;
-            Time.BeginFrame();
             _mainThread.RunPending();
             foreach (MonoBehaviour mb in Behaviours()) Refresh(mb);
 
@@ -116,7 +115,7 @@ namespace UnityEngine
         /// <summary>Awake when first active, OnEnable and OnDisable as active-and-enabled changes.</summary>
         internal static void Refresh(MonoBehaviour mb)
         {
-            if (!_loaded || _suspend > 0 || mb.gameObject == null || mb.gameObject._destroyed) return;
+            if (!_loaded || _suspend > 0 || mb.gameObject == null) return;
             bool active = mb.gameObject.activeInHierarchy;
             if (active && !mb._awoken)
             {
