@@ -32,7 +32,8 @@ static class Show
         Console.WriteLine(enemies.ToString());
 
         Console.WriteLine("pieces " + UnityEngine.Object.FindObjectsOfType<BreakEffect>().Length
-            + ", camera grey " + game._cameras._GrayScale.ToString("F2") + " at " + P(game._camInstance._mainCamera.transform.position));
+            + ", camera grey " + game._cameras._GrayScale.ToString("F2") + " at " + P(game._camInstance._mainCamera.transform.position)
+            + " size " + game._camInstance._mainCamera.orthographicSize.ToString("F2"));
 
         StringBuilder buttons = new StringBuilder("buttons");
         foreach (UIButton button in UnityEngine.Object.FindObjectsOfType<UIButton>())
