@@ -148,7 +148,7 @@ public class MenuTests
 
         string output = HostRun.Play("frames 2; show; " + OneSliceThenGameOver + "; show; click Interstitial_Close; show", "11");
 
-        Assert.Matches(@"state TOP\n(.*\n)*banner shown\ninterstitial hidden", output);
+        Assert.Matches(@"state TOP\n(.*\n)*banner shown\ninterstitial hidden\ngiftiz giftiz_logo", output);
         Assert.Matches(@"state GAMEOVER\n(.*\n)*banner shown\ninterstitial shown", output);
         Assert.Equal("hidden", HostRun.Last(output, "interstitial"));
     }
