@@ -9,8 +9,6 @@ using UnityEngine;
 
 static class Program
 {
-    const string DataPath = "/data/data/com.Calritia.InfiniteSlice/files";
-
     static bool _prototype;
 
     static int Main(string[] args)
@@ -23,9 +21,12 @@ static class Program
         Screen.width = 1080;
         Screen.height = 1920;
         Application.platform = RuntimePlatform.Android;
-        // On the device this folder is always there before the game starts.
-        Directory.CreateDirectory(DataPath);
-        Application.persistentDataPath = DataPath;
+        // On the device this folder is always there before the game starts. Main.Awake runs
+        // AppConfig.Initialize again once the folder is set.
+        AppConfig.Initialize();
+        string dataPath = "/data/data/" + AppConfig._PackageName + "/files";
+        Directory.CreateDirectory(dataPath);
+        Application.persistentDataPath = dataPath;
         Application.dataPath = AppContext.BaseDirectory;
         string seed = Environment.GetEnvironmentVariable("RANDOM_SEED");
         if (seed != null) UnityEngine.Random.InitState(int.Parse(seed));

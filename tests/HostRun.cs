@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 static class HostRun
 {
-    public const string SaveFolder = "/data/data/com.Calritia.InfiniteSlice/files";
+    public static readonly string SaveFolder = PackageFolder() + "/files";
     public const string CloseHowToPlay = "click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next";
     public const string StartGame = "tap 540 960; frames 40";
 
@@ -25,6 +25,13 @@ static class HostRun
             string root = Path.GetFullPath(Path.Combine(dir, "..", "..", "..", ".."));
             return Path.Combine(root, "host", "bin", config, "net10.0", "Host.dll");
         }
+    }
+
+    /// <summary>The game's folder on the device, from the package id that AppConfig sets.</summary>
+    static string PackageFolder()
+    {
+        AppConfig.Initialize();
+        return "/data/data/" + AppConfig._PackageName;
     }
 
     public static void ClearSave()

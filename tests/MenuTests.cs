@@ -66,24 +66,26 @@ public class MenuTests
 
         string output = HostRun.Play(OneSliceThenGameOver + "; click Button_Share", "11");
 
-        Assert.Contains("[Android] startActivity action=android.intent.action.SEND extra android.intent.extra.TEXT=I got 1 score on INFINITE SLICE. Let's play with me! type=text/plain", output);
+        TextSet.Initialize(SystemLanguage.English);
+        string message = TextSet._ShareScore_Message_Front + " 1 " + TextSet._ShareScore_Message_Rear;
+        Assert.Contains("[Android] startActivity action=android.intent.action.SEND extra android.intent.extra.TEXT=" + message + " type=text/plain", output);
     }
 
     [Fact]
     public void Catalogue_lists_the_apps_and_opens_them()
     {
         HostRun.FreshPlayer();
-        Directory.CreateDirectory("/data/data/com.Calritia.SnailRun");
+        Directory.CreateDirectory("/data/data/org.example.SampleRunner");
         try
         {
             string output = HostRun.Play("click Button_Catalogue; frames 1; show; frames 2; show; frames 20; show; click Catalogue_Recent; show; "
                 + "click Slot_MostRecent; click Slot(Clone) 1; click Catalogue_Close; show", "11");
 
-            Assert.Contains("catalogue recent Color Tap [NEW]; Snail Run [installed] Infinite Slice [installed]", output);
-            Assert.Contains("catalogue recent Color Tap [NEW]; Infinite Slice [installed] Snail Run [installed]", output);
+            Assert.Contains("catalogue recent Sample Puzzle [NEW]; Sample Runner [installed] This game [installed]", output);
+            Assert.Contains("catalogue recent Sample Puzzle [NEW]; This game [installed] Sample Runner [installed]", output);
             Assert.Contains("new arrival yes", output);
-            Assert.Contains("[Application] OpenURL https://play.google.com/store/apps/details?id=com.Calritia.ColorTap", output);
-            Assert.Contains("[Android] startActivity package=com.Calritia.SnailRun action=android.intent.action.MAIN", output);
+            Assert.Contains("[Application] OpenURL https://example.org/apps/SamplePuzzle", output);
+            Assert.Contains("[Android] startActivity package=org.example.SampleRunner action=android.intent.action.MAIN", output);
             Assert.Equal("none", HostRun.Last(output, "popup"));
 
             string next = HostRun.Play("click Button_Catalogue; frames 30; show", "11");
@@ -91,7 +93,7 @@ public class MenuTests
         }
         finally
         {
-            Directory.Delete("/data/data/com.Calritia.SnailRun");
+            Directory.Delete("/data/data/org.example.SampleRunner");
         }
     }
 

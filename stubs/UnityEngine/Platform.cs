@@ -103,7 +103,12 @@ namespace UnityEngine
         public Dictionary<string, object> _fields = new Dictionary<string, object>();
         public List<string> _calls = new List<string>();
 
-        public AndroidJavaObject(string className, params object[] args) { _className = className; }
+        public object[] _args;
+
+        public AndroidJavaObject(string className, params object[] args) { _className = className; _args = args; }
+
+        /// <summary>The class and what the object was made from, such as a parsed Uri's address.</summary>
+        public override string ToString() { return _className + "(" + string.Join(", ", _args) + ")"; }
 
         public T Call<T>(string method, params object[] args)
         {
