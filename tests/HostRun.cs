@@ -12,7 +12,8 @@ using Xunit;
 /// </summary>
 static class HostRun
 {
-    public static readonly string SaveFolder = PackageFolder() + "/files";
+    /// <summary>The game's save folder on the device, from the package id that AppConfig sets.</summary>
+    public static readonly string SaveFolder;
     public const string CloseHowToPlay = "click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next; click HowToPlay_Next";
     public const string StartGame = "tap 540 960; frames 40";
 
@@ -27,11 +28,10 @@ static class HostRun
         }
     }
 
-    /// <summary>The game's folder on the device, from the package id that AppConfig sets.</summary>
-    static string PackageFolder()
+    static HostRun()
     {
         AppConfig.Initialize();
-        return "/data/data/" + AppConfig._PackageName;
+        SaveFolder = "/data/data/" + AppConfig._PackageName + "/files";
     }
 
     public static void ClearSave()
