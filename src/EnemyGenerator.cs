@@ -98,8 +98,8 @@ public class EnemyGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// Snapshots enemies for saving. Spawning or absorbing enemies have no reliable velocity yet,
-    /// so they are saved with a random direction at base speed and no speed ratio.
+    /// Snapshots enemies for saving. Spawning enemies have no reliable velocity yet, so they are
+    /// saved with a random direction at base speed and no speed ratio.
     /// </summary>
     public List<EnemyData> GetEnemyDataList()
     {
@@ -117,11 +117,12 @@ public class EnemyGenerator : MonoBehaviour
             newEnemyDataList.Add(temp_Data);
         }
 
-        // The OnDirect list also holds enemies being absorbed or killed, so those are saved as
-        // live enemies too.
+        // The OnDirect list also holds enemies being absorbed or killed. Those have moved, so Move
+        // has cleared isTrigger, and they are left out like the dead ones.
         for (int i = 0; i < _enemy_OnDirect_List.Count; i++)
         {
             Enemy temp = _enemy_OnDirect_List[i];
+            if (!temp._collider.isTrigger) continue;
             EnemyData temp_Data = temp._Data;
 
             temp_Data._Position = temp._transform.position;

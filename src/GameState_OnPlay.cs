@@ -237,6 +237,8 @@ public class GameState_OnPlay : GameState {
 		
 		InGame_Imp._StageWidth = Mathf.Lerp ( startWidth, endWidth, 1f ) ;
 		
+		_game._playManager.RefreshBallRadius();
+		
 		_game._camInstance.SetStageWidth ( InGame_Imp._CameraWidth );
 		_game._camInstance.SetCenterPosition( Vector3.Lerp ( startCenter, endCenter, 1f ) );
 		

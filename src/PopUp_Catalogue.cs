@@ -232,6 +232,8 @@ public class PopUp_Catalogue : PopUp
                     {
                         // reference
                         _slot_List[slotIndex].Initialize(dataList[i]);
+                        // A slot hidden by an earlier, shorter list is shown again.
+                        _slot_List[slotIndex].gameObject.SetActive(true);
                         // Zeroed here; _grid.Reposition below sets the final layout.
                         _slot_List[slotIndex]._transform.localPosition = Vector3.zero;
                     }

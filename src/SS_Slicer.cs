@@ -152,8 +152,8 @@ public class SS_Slicer : MonoBehaviour {
 		_sliceDir = (_sliceInfo._ContactPoint - _shootStartPoint._transform.position).normalized;
 
 		// The ball gets no delay of its own because it only advances through Thread_Move, which
-		// already waits startDelayFrame.
-		_Head.AddMoveThread(sliceInfo._ContactPoint, 0, null);
+		// already waits startDelayFrame. It calls headEndCallback when it reaches the target.
+		_Head.AddMoveThread(sliceInfo._ContactPoint, 0, headEndCallback);
 		_thread_Move = Thread_Move(startDelayFrame, headEndCallback, tailEndCallback);
 
 		// Zero length at first, so no earlier line shows before the first step.

@@ -589,8 +589,7 @@ public class SS_Stage : MonoBehaviour
 		}
 		
 		newEffect.gameObject.SetActive( true );
-		// Every created effect is recorded here, so callers adding it again leave a duplicate
-		// entry in the waiting list.
+		// Every created effect is recorded here, so callers do not add it again.
 		_cuttingEffectOnWaiting_List.Add( newEffect );
 		
 		return newEffect;
@@ -618,7 +617,6 @@ public class SS_Stage : MonoBehaviour
 		
 		
 		CuttingEffect newEffect = CreateCuttingEffect( startPoint, endPoint, outerPoint._transform.position, true );
-		_cuttingEffectOnWaiting_List.Add( newEffect );
 		_thread_DirectEffect_OnWating_List.Add( Thread_DirectCuttingEffect( newEffect ) );
 		
 		
@@ -788,12 +786,16 @@ public class SS_Stage : MonoBehaviour
 	
 	public void DirectSlice()
 	{
-		// Promotes every animation queued by slices since the last call and discards the slice
-		// lines drawn for them.
+		// Promotes every animation, piece and effect queued by slices since the last call and
+		// discards the slice lines drawn for them.
 		_thread_DirectTriangle_List.AddRange( _thread_DirectTriangle_OnWating_List );
 		_thread_DirectEffect_List.AddRange( _thread_DirectEffect_OnWating_List );
 		_thread_DirectTriangle_OnWating_List.Clear();
 		_thread_DirectEffect_OnWating_List.Clear();
+		_slicedTriangle_List.AddRange( _triangleOnWaiting_List );
+		_cuttingEffect_List.AddRange( _cuttingEffectOnWaiting_List );
+		_triangleOnWaiting_List.Clear();
+		_cuttingEffectOnWaiting_List.Clear();
 		
 		ObjectPool.PutObjectList<SliceLine>( _sliceLine_List );
 		_sliceLine_List.Clear();

@@ -342,8 +342,8 @@ public class Slicer : MonoBehaviour
         for (int i = 0; i < _ball_List.Count; i++)
         {
             // Each following ball starts four frames later than the one before it, trailing the
-            // head.
-            _ball_List[i].AddMoveThread(sliceInfo._ContactPoint, i * 4, null);
+            // head; the head calls headEndCallback when it reaches the target.
+            _ball_List[i].AddMoveThread(sliceInfo._ContactPoint, i * 4, i == 0 ? headEndCallback : null);
         }
 
         _thread_Move = Thread_Move(startDelayFrame, headEndCallback, tailEndCallback);
@@ -364,7 +364,7 @@ public class Slicer : MonoBehaviour
         }
 
         // Loops until no ball reports moving, then calls the tail callback; the head callback is
-        // not invoked here.
+        // called by the head ball itself.
         while (onMoving)
         {
             onMoving = false;

@@ -761,7 +761,6 @@ public class Stage : MonoBehaviour {
 		_triangleOnWaiting_List.Add(triangle);
 
 		CuttingEffect newCuttingEffectSlice = CreateCuttingEffect(startPoint, endPoint, outerPoint._transform.position, true);
-		_cuttingEffectOnWaiting_List.Add(newCuttingEffectSlice);
 		_thread_DirectEffect_OnWating_List.Add(Thread_DirectCuttingEffect(newCuttingEffectSlice));
 
 		SliceLine sliceLine = ObjectPool.GetObject<SliceLine>(_transform);
@@ -974,7 +973,8 @@ public class Stage : MonoBehaviour {
 		
 	/// <summary>
 	/// Starts everything the last Slice queued and returns the slice lines drawn for it. Until this
-	/// is called, those animations do not advance.
+	/// is called, those animations do not advance. The queued pieces and effects move to the
+	/// sliced lists, which their animations leave when they end.
 	/// </summary>
 	public void DirectSlice() {
 
@@ -982,6 +982,11 @@ public class Stage : MonoBehaviour {
 		_thread_DirectEffect_List.AddRange(_thread_DirectEffect_OnWating_List);
 		_thread_DirectTriangle_OnWating_List.Clear();
 		_thread_DirectEffect_OnWating_List.Clear();
+
+		_slicedTriangle_List.AddRange(_triangleOnWaiting_List);
+		_cuttingEffect_List.AddRange(_cuttingEffectOnWaiting_List);
+		_triangleOnWaiting_List.Clear();
+		_cuttingEffectOnWaiting_List.Clear();
 
 		ObjectPool.PutObjectList<SliceLine>(_sliceLine_List);
 		_sliceLine_List.Clear();

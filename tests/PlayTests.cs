@@ -81,6 +81,8 @@ public class PlayTests
         Assert.Contains("[Sound] GameOver", output);
         Assert.Matches(@"pieces [1-9]\d*, camera grey 0\.[1-9]", output);
         Assert.Contains("state GAMEOVER", output);
+        // Within a second the pieces have faded and gone back to the pool.
+        Assert.Contains("pieces 0, camera grey 1.00", output);
         Assert.Contains("slicer broken", output);
         Assert.Contains("[PlayGames] score 0 to YOUR_LEADERBOARD_ID", output);
 
