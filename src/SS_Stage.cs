@@ -209,9 +209,9 @@ public class SS_Stage : MonoBehaviour
 	
 	public Vector3 GetAvailablePosition()
 	{
-		Vector3 returnVector = Vector3.right * Mathf.Lerp( _Left, _Right, UnityEngine.Random.value ) + Vector3.up * Mathf.Lerp( _Bottom, _Top, UnityEngine.Random.value );
+		Vector3 returnVector = Vector3.right * Mathf.Lerp( _Left, _Right, Random.value ) + Vector3.up * Mathf.Lerp( _Bottom, _Top, Random.value );
 		while( IsInsideOfTrianges( returnVector ) == false )
-			returnVector = Vector3.right * Mathf.Lerp( _Left, _Right, UnityEngine.Random.value ) + Vector3.up * Mathf.Lerp( _Bottom, _Top, UnityEngine.Random.value );
+			returnVector = Vector3.right * Mathf.Lerp( _Left, _Right, Random.value ) + Vector3.up * Mathf.Lerp( _Bottom, _Top, Random.value );
 		return returnVector;
 	}
 	

@@ -239,7 +239,7 @@ public class Slicer : MonoBehaviour
             breakEffect.SetScale(effectScale);
             breakEffect.gameObject.SetActive(true);
 
-            forceValue = Mathf.Lerp(forceMin, forceMax, UnityEngine.Random.value);
+            forceValue = Mathf.Lerp(forceMin, forceMax, Random.value);
             // Fragments fly along the enemy's velocity bent away from the enemy's position, so
             // pieces nearer different sides split apart.
             flyingDirection = (enemyForceDirection + (breakEffect._transform.position - enemy._transform.position).normalized).normalized;
@@ -255,7 +255,7 @@ public class Slicer : MonoBehaviour
         breakEffect.SetScale(Vector3.right * lineWidth + Vector3.up * surplusLength + Vector3.forward);
         breakEffect.gameObject.SetActive(true);
 
-        forceValue = Mathf.Lerp(forceMin, forceMax, UnityEngine.Random.value);
+        forceValue = Mathf.Lerp(forceMin, forceMax, Random.value);
         flyingDirection = (enemyForceDirection + (breakEffect._transform.position - enemy._transform.position).normalized).normalized;
         breakEffect.AddForce(flyingDirection * forceValue);
         _breakEffect_List.Add(breakEffect);
@@ -273,7 +273,7 @@ public class Slicer : MonoBehaviour
             breakEffect.SetScale(effectScale);
             breakEffect.gameObject.SetActive(true);
 
-            forceValue = Mathf.Lerp(forceMin, forceMax, UnityEngine.Random.value);
+            forceValue = Mathf.Lerp(forceMin, forceMax, Random.value);
             flyingDirection = Calculator.Vector2To3(Calculator.Vector2XYForce((angle + 90f), forceValue));
             breakEffect.AddForce(flyingDirection);
             _breakEffect_List.Add(breakEffect);

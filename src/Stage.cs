@@ -44,13 +44,13 @@ public class Stage : MonoBehaviour {
 	public CuttingEffect			_cuttingEffect_BottomLeft = null;
 
 
-	private List<System.Collections.IEnumerator>	_thread_DirectTriangle_OnWating_List = new List<System.Collections.IEnumerator>();
-	private List<System.Collections.IEnumerator>	_thread_DirectEffect_OnWating_List = new List<System.Collections.IEnumerator>();
-	private List<System.Collections.IEnumerator>	_thread_DirectTriangle_List = new List<System.Collections.IEnumerator>();
-	private List<System.Collections.IEnumerator>	_thread_DirectTriangle_Expired_List = new List<System.Collections.IEnumerator>();
-	private List<System.Collections.IEnumerator>	_thread_DirectEffect_List = new List<System.Collections.IEnumerator>();
-	private List<System.Collections.IEnumerator>	_thread_DirectEffect_Expired_List = new List<System.Collections.IEnumerator>();
-	private System.Collections.IEnumerator			_thread_RestoreView = null;
+	private List<IEnumerator>		_thread_DirectTriangle_OnWating_List = new List<IEnumerator>();
+	private List<IEnumerator>		_thread_DirectEffect_OnWating_List = new List<IEnumerator>();
+	private List<IEnumerator>		_thread_DirectTriangle_List = new List<IEnumerator>();
+	private List<IEnumerator>		_thread_DirectTriangle_Expired_List = new List<IEnumerator>();
+	private List<IEnumerator>		_thread_DirectEffect_List = new List<IEnumerator>();
+	private List<IEnumerator>		_thread_DirectEffect_Expired_List = new List<IEnumerator>();
+	private IEnumerator				_thread_RestoreView = null;
 
 	
 	
@@ -276,7 +276,7 @@ public class Stage : MonoBehaviour {
 		
 		while(!IsInsideOfTrianges(position)) {
 		
-			position = Vector3.right * UnityEngine.Mathf.Lerp(_Left, _Right, UnityEngine.Random.value) + UnityEngine.Vector3.up * UnityEngine.Mathf.Lerp(_Bottom, _Top, UnityEngine.Random.value);
+			position = Vector3.right * Mathf.Lerp(_Left, _Right, Random.value) + Vector3.up * Mathf.Lerp(_Bottom, _Top, Random.value);
 		}
 		
 		return position;
@@ -468,7 +468,7 @@ public class Stage : MonoBehaviour {
 		// When nothing matches, this logs a warning and returns the world origin.
 		Debug.LogWarning("[Raycast Failed] " + startPoint.name + " to " + targetWall);
 
-		return UnityEngine.Vector3.zero;
+		return Vector3.zero;
 	}
 
 	/// <summary>
@@ -822,8 +822,8 @@ public class Stage : MonoBehaviour {
 				// 0.75.
 				float evaluatedLerp = 1f - Mathf.Pow(1f - curveDeAccel.Evaluate(lerpRatio), 2f);
 
-				scale = UnityEngine.Mathf.Lerp(scaleMin, scaleMax, evaluatedLerp);
-				alpha = UnityEngine.Mathf.Lerp(alphaMin, alphaMax, evaluatedLerp);
+				scale = Mathf.Lerp(scaleMin, scaleMax, evaluatedLerp);
+				alpha = Mathf.Lerp(alphaMin, alphaMax, evaluatedLerp);
 				
 			} else {
 
@@ -831,8 +831,8 @@ public class Stage : MonoBehaviour {
 
 				float evaluatedLerp = 1f - Mathf.Pow(1f - curveAccel.Evaluate(lerpRatio), 2f);
 
-				scale = UnityEngine.Mathf.Lerp(scaleMax, scaleMin, evaluatedLerp);
-				alpha = UnityEngine.Mathf.Lerp(alphaMax, alphaMin, evaluatedLerp);
+				scale = Mathf.Lerp(scaleMax, scaleMin, evaluatedLerp);
+				alpha = Mathf.Lerp(alphaMax, alphaMin, evaluatedLerp);
 			}
 
 			effect.Refresh(scale, alpha);
