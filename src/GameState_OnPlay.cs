@@ -250,7 +250,7 @@ public class GameState_OnPlay : GameState {
 		
 		
 		// This must be read before the width is reset below. A width of 4 gives 10 / 4 = 2.5.
-		float scaleRatio = 10f / InGame_Imp._StageWidth;
+		float scaleRatio = InGame_Imp._InitialStageWidth / InGame_Imp._StageWidth;
 		
 		// The center is captured before the camera returns to the origin.
 		Vector3 centerVector = _game._camInstance._cameraPosition;

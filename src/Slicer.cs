@@ -343,7 +343,7 @@ public class Slicer : MonoBehaviour
         {
             // Each following ball starts four frames later than the one before it, trailing the
             // head; the head calls headEndCallback when it reaches the target.
-            _ball_List[i].AddMoveThread(sliceInfo._ContactPoint, i * 4, i == 0 ? headEndCallback : null);
+            _ball_List[i].AddMoveThread(sliceInfo._ContactPoint, i * InGame_Imp._BallMoveFrameGap, i == 0 ? headEndCallback : null);
         }
 
         _thread_Move = Thread_Move(startDelayFrame, headEndCallback, tailEndCallback);
