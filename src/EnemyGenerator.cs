@@ -60,14 +60,14 @@ public class EnemyGenerator : MonoBehaviour
 
         for (int i = 0; i < dataList.Count; i++)
         {
-            Enemy temp = ObjectPool.GetObject<Enemy>(_transform);
-            temp.Initialize(dataList[i], Callback_EnemyCollision);
-            temp.SetRadius(InGame_Imp._BallRadius);
-            temp._transform.localScale = Vector3.one;
-            temp._transform.position = dataList[i]._Position;
-            temp.Move(dataList[i]._Velocity);
-            temp.gameObject.SetActive(true);
-            _enemy_List.Add(temp);
+            Enemy enemy = ObjectPool.GetObject<Enemy>(_transform);
+            enemy.Initialize(dataList[i], Callback_EnemyCollision);
+            enemy.SetRadius(InGame_Imp._BallRadius);
+            enemy._transform.localScale = Vector3.one;
+            enemy._transform.position = dataList[i]._Position;
+            enemy.Move(dataList[i]._Velocity);
+            enemy.gameObject.SetActive(true);
+            _enemy_List.Add(enemy);
         }
 
         // The move loop is only stepped by FixedMoveNext; no Unity coroutine is started here.
@@ -86,11 +86,11 @@ public class EnemyGenerator : MonoBehaviour
         {
             for (int i = 0; i < _enemy_List.Count; i++)
             {
-                Enemy temp = _enemy_List[i];
+                Enemy enemy = _enemy_List[i];
 
                 // Kinematic bodies are skipped: paused or dying enemies keep their rigidbody
                 // velocity untouched.
-                if (!temp._rigidbody.isKinematic) temp._rigidbody.velocity = temp._rigidbody.velocity.normalized * InGame_Imp._EnemySpeedPerFrame * 60f * temp._speedRatio;
+                if (!enemy._rigidbody.isKinematic) enemy._rigidbody.velocity = enemy._rigidbody.velocity.normalized * InGame_Imp._EnemySpeedPerFrame * 60f * enemy._speedRatio;
             }
 
             yield return 0;
@@ -107,31 +107,31 @@ public class EnemyGenerator : MonoBehaviour
 
         for (int i = 0; i < _enemy_List.Count; i++)
         {
-            Enemy temp = _enemy_List[i];
-            EnemyData temp_Data = temp._Data;
+            Enemy enemy = _enemy_List[i];
+            EnemyData enemyData = enemy._Data;
 
-            temp_Data._Position = temp._transform.position;
-            temp_Data._Velocity = temp._rigidbody.velocity;
-            temp_Data._SpeedRatio = temp._speedRatio;
+            enemyData._Position = enemy._transform.position;
+            enemyData._Velocity = enemy._rigidbody.velocity;
+            enemyData._SpeedRatio = enemy._speedRatio;
 
-            newEnemyDataList.Add(temp_Data);
+            newEnemyDataList.Add(enemyData);
         }
 
         // The OnDirect list also holds enemies being absorbed or killed. Those have moved, so Move
         // has cleared isTrigger, and they are left out like the dead ones.
         for (int i = 0; i < _enemy_OnDirect_List.Count; i++)
         {
-            Enemy temp = _enemy_OnDirect_List[i];
-            if (!temp._collider.isTrigger) continue;
-            EnemyData temp_Data = temp._Data;
+            Enemy enemy = _enemy_OnDirect_List[i];
+            if (!enemy._collider.isTrigger) continue;
+            EnemyData enemyData = enemy._Data;
 
-            temp_Data._Position = temp._transform.position;
+            enemyData._Position = enemy._transform.position;
 
             float angle = UnityEngine.Random.value * 360f;
             Vector3 newVelocity = Calculator.Vector2XYForce(angle, 1f);
 
-            temp_Data._Velocity = newVelocity * InGame_Imp._EnemySpeedPerFrame * 60f;
-            newEnemyDataList.Add(temp_Data);
+            enemyData._Velocity = newVelocity * InGame_Imp._EnemySpeedPerFrame * 60f;
+            newEnemyDataList.Add(enemyData);
         }
 
         return newEnemyDataList;

@@ -53,8 +53,8 @@ public static class GameCenter {
 		{
 			ReportScore( score, successCallback );
 		}else{
-			LogIn( (bool b) => {
-				if( b ){
+			LogIn( (bool success) => {
+				if( success ){
 					if( successCallback != null ){
 						successCallback();
 					}
@@ -79,8 +79,8 @@ public static class GameCenter {
 		{
 			Social.ShowLeaderboardUI();
 		}else{
-			LogIn( (bool b) => { 
-				if( b ){
+			LogIn( (bool success) => { 
+				if( success ){
 					Social.ShowLeaderboardUI();
 				}
 			});
@@ -92,8 +92,8 @@ public static class GameCenter {
 		if( Social.localUser.authenticated ){
 			Social.ShowAchievementsUI();
 		}else{
-			LogIn( (bool b) => {
-				if( b ){
+			LogIn( (bool success) => {
+				if( success ){
 					Social.ShowAchievementsUI();
 				}
 			});

@@ -67,9 +67,9 @@ public class GameState_OnPlay : GameState {
 	}
 	
 	
-	private void ActivateInput ( bool b ) 
+	private void ActivateInput ( bool activate ) 
 	{
-		if ( b ) 
+		if ( activate ) 
 		{
 			TouchInputRecognizer._AnnounceTouch_Start = DelegateResponse_InputStart;
 			TouchInputRecognizer._AnnounceTouch_Stay = DelegateResponse_InputStay;
