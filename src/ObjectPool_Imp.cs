@@ -47,7 +47,7 @@ public class ObjectPool_Imp : ObjectPool {
 		List<Enemy> enemyList = new List<Enemy>();
 		List<CreateEffect> createEffectList = new List<CreateEffect>();
 		List<BreakEffect> breakEffectList = new List<BreakEffect>();
-		List<SliceLine> SliceLineList = new List<SliceLine>();
+		List<SliceLine> sliceLineList = new List<SliceLine>();
 
 		// Warm-up counts are 60 points, 30 triangles, 45 cutting effects, 1 ball, 50 enemies, 50
 		// create effects, 60 break effects and 20 slice lines. That makes 316 objects in all.
@@ -88,7 +88,7 @@ public class ObjectPool_Imp : ObjectPool {
 
 		for( int ii=0; ii<20; ii++ )
 		{
-			SliceLineList.Add( GetObject<SliceLine>( parent ) );
+			sliceLineList.Add( GetObject<SliceLine>( parent ) );
 		}
 
 		// Lists are returned only after every object has been drawn, so each holds distinct
@@ -100,6 +100,6 @@ public class ObjectPool_Imp : ObjectPool {
 		PutObjectList( enemyList );
 		PutObjectList( createEffectList );
 		PutObjectList( breakEffectList );
-		PutObjectList( SliceLineList );
+		PutObjectList( sliceLineList );
 	}
 }

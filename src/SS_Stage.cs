@@ -248,33 +248,33 @@ public class SS_Stage : MonoBehaviour
 		}
 		
 		Vector3 contactPos = sliceInfo._ContactPoint;
-		Point starPoint = slicer._shootStartPoint;
+		Point startPoint = slicer._shootStartPoint;
 		Point outerPoint = null;
 
 		// outerPoint is the corner between the start and the hit wall; the guide stays hidden if
 		// the pair is not one of these.
-		if( starPoint == _point_Inner_Right )
+		if( startPoint == _point_Inner_Right )
 		{
 			if( contactWall == _wall_TopLeft )
 				outerPoint = _point_Inner_Top;
 			else if( contactWall == _wall_BottomLeft )
 				outerPoint = _point_Inner_Bottom;
 		}
-		else if( starPoint == _point_Inner_Top )
+		else if( startPoint == _point_Inner_Top )
 		{
 			if( contactWall == _wall_BottomRight )
 				outerPoint = _point_Inner_Right;
 			else if( contactWall == _wall_BottomLeft )
 				outerPoint = _point_Inner_Left;
 		}
-		else if( starPoint == _point_Inner_Left )
+		else if( startPoint == _point_Inner_Left )
 		{
 			if( contactWall == _wall_TopRight )
 				outerPoint = _point_Inner_Top;
 			else if( contactWall == _wall_BottomRight )
 				outerPoint = _point_Inner_Bottom;
 		}
-		else if( starPoint == _point_Inner_Bottom )
+		else if( startPoint == _point_Inner_Bottom )
 		{
 			if( contactWall == _wall_TopRight )
 				outerPoint = _point_Inner_Right;
@@ -286,7 +286,7 @@ public class SS_Stage : MonoBehaviour
 		{
 			_triangle_SliceGuide.gameObject.SetActive( true );
 			
-			_triangle_SliceGuide._point_List[ 0 ]._transform.position = starPoint._transform.position;
+			_triangle_SliceGuide._point_List[ 0 ]._transform.position = startPoint._transform.position;
 			_triangle_SliceGuide._point_List[ 1 ]._transform.position = contactPos;
 			_triangle_SliceGuide._point_List[ 2 ]._transform.position = outerPoint._transform.position;
 			_triangle_SliceGuide.Refresh();
@@ -554,15 +554,15 @@ public class SS_Stage : MonoBehaviour
 		if( reverseCuttingEffect != null )
 			_thread_DirectEffect_OnWating_List.Add( Thread_DirectCuttingEffect( reverseCuttingEffect ) );
 		
-		SliceResult returnSliceInfo = new SliceResult();
-		returnSliceInfo._NewStartPoint = thirdNewPoint;
-		returnSliceInfo._Triangle = GetSlicedTriangle( startPoint, secondNewPoint, outerPoint );
+		SliceResult sliceResult = new SliceResult();
+		sliceResult._NewStartPoint = thirdNewPoint;
+		sliceResult._Triangle = GetSlicedTriangle( startPoint, secondNewPoint, outerPoint );
 		
 		// Refresh must come after the corner fields are swapped so the floor triangles, walls and
 		// edge effects are rebuilt from the new corners.
 		Refresh();
 		
-		return returnSliceInfo;
+		return sliceResult;
 	}
 	
 	private CuttingEffect CreateCuttingEffect( Point startPoint, Point endPoint, Vector3 dir, bool isReverse )

@@ -104,17 +104,17 @@ public class Triangle : MonoBehaviour {
 	/// </summary>
 	public bool Contains ( Vector3 position ) 
 	{
-		Vector3 vec01p1 = ( _point_List[1]._transform.position - _point_List[0]._transform.position ).normalized;
-		Vector3 vec12p1 = ( _point_List[2]._transform.position - _point_List[1]._transform.position ).normalized;
-		Vector3 vec20p1 = ( _point_List[0]._transform.position - _point_List[2]._transform.position ).normalized;
+		Vector3 vec01 = ( _point_List[1]._transform.position - _point_List[0]._transform.position ).normalized;
+		Vector3 vec12 = ( _point_List[2]._transform.position - _point_List[1]._transform.position ).normalized;
+		Vector3 vec20 = ( _point_List[0]._transform.position - _point_List[2]._transform.position ).normalized;
 		
-		Vector3 vec0p11 = ( position - _point_List[0]._transform.position ).normalized;
-		Vector3 vec1p12 = ( position - _point_List[1]._transform.position ).normalized;
-		Vector3 vec2p10 = ( position - _point_List[2]._transform.position ).normalized;
+		Vector3 vec0p = ( position - _point_List[0]._transform.position ).normalized;
+		Vector3 vec1p = ( position - _point_List[1]._transform.position ).normalized;
+		Vector3 vec2p = ( position - _point_List[2]._transform.position ).normalized;
 		
-		float cross01p = Vector3.Cross ( vec01p1, vec0p11 ).z;
-		float cross12p = Vector3.Cross ( vec12p1, vec1p12 ).z;
-		float cross20p = Vector3.Cross ( vec20p1, vec2p10 ).z;
+		float cross01p = Vector3.Cross ( vec01, vec0p ).z;
+		float cross12p = Vector3.Cross ( vec12, vec1p ).z;
+		float cross20p = Vector3.Cross ( vec20, vec2p ).z;
 		
 		if ( cross01p * cross12p < 0f )
 			return false;
